@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class Lifetime : MonoBehaviour
+{
+	[SerializeField]
+	private float LifeTime = 1;
+
+	private float lifeTime_Time;
+
+	private void FixedUpdate()
+	{
+		// Time is counted in physics steps, so the object is destroyed at the first fixed step
+		// that reaches LifeTime.
+		lifeTime_Time += Time.fixedDeltaTime;
+		if (lifeTime_Time >= LifeTime)
+		{
+			Destroy(transform.gameObject);
+		}
+	}
+}
