@@ -10,16 +10,31 @@ using UnityEngine;
 
 
 [Flags]
-public enum ECharacterState 
+public enum ECharacterState : uint
 {
 	/// <summary>
-	/// Single bits, so states combine, e.g. Moving | Jumping is 6, and Default means no state.
+	/// Flags, so states combine, e.g. Moving | Jumping is 10, and Default, like None, means no state.
+	/// Default and Moving name the same bits as None and Walking.
 	/// </summary>
 	Default = 0,
-	Idle = 1 << 0,
+	None      = 0,
+	Idle      = 1 << 0,
+	Walking   = 1 << 1,
     Moving = 1 << 1,
-	Jumping = 1 << 2,
-	Falling = 1 << 3
+	Running   = 1 << 2,
+	Flying    = 1 << 3,
+	/// <summary>
+	/// Jumping has the same value as Flying, so the two flags cannot be told apart and ToString may
+	/// show either name.
+	/// </summary>
+	Jumping   = 1 << 3,
+	Crouching = 1 << 5,
+	Climbing  = 1 << 6,
+	Falling   = 1 << 7,
+	/// <summary>
+	/// Bits 4, 8 and 9 are unused.
+	/// </summary>
+	OnGround  = 1 << 10
 }
 
 public static class ECharacterStateHelpers 

@@ -271,6 +271,7 @@ public class PlayerMovements : MonoBehaviour
     {
         MyPIM.Enable();
 
+        MyPIM.Player.Jump.started += OnJumpStarted;
         MyPIM.Player.Jump.performed += OnJumpPerformed;
         MyPIM.Player.ChangeFilter.started += OnChangeFilter;
         MyPIM.Player.Sprint.started += OnSprintStarted;
@@ -292,6 +293,7 @@ public class PlayerMovements : MonoBehaviour
     {
         MyPIM.Disable();
 
+        MyPIM.Player.Jump.started -= OnJumpStarted;
         MyPIM.Player.Jump.performed -= OnJumpPerformed;
         MyPIM.Player.ChangeFilter.started -= OnChangeFilter;
         MyPIM.Player.Sprint.started -= OnSprintStarted;

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class JobTests
+{
+    [Fact]
+    public void SceneStartsLogsTheSpawnerAndAnswersStatus()
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { Scene.Start(); }
+        finally { Console.SetOut(console); }
+        Assert.Contains("Spawner started with settings", log.ToString());
+        Assert.Contains("- Spawn locations count: (3)", log.ToString());
+        Assert.StartsWith("time 0.02 | position (0.00, 0.00, -6.00) | yaw 0.0 | pitch 0.0 | fov 60", Scene.Run("status"));
+        Assert.Equal("error: cannot read \"jump now\"", Scene.Run("jump now"));
+    }
+
+    [Fact]
+    public void LookTurnsTheBodyAndPitchesTheCameraWithinLimits()
+    {
+        Scene.Start();
+        Assert.Contains("yaw 30.0 | pitch 15.0", Scene.Run("look 2 -1", "status"));
+        Assert.Contains("yaw 30.0 | pitch 80.0", Scene.Run("look 0 -10", "status"));
+        Assert.Contains("yaw 15.0 | pitch -80.0", Scene.Run("look -1 20", "status"));
+    }
+
+    [Fact]
+    public void SprintWidensTheViewPushesTheCameraAndPutsThemBackAfterRelease()
+    {
+        Scene.Start();
+        Vector3 camera = ShipwreckIsland.Camera.transform.position;
+        Assert.Contains("fov 70 | speed lines on", Scene.Run("press Sprint", "status"));
+        Assert.Equal(camera.z + 1, ShipwreckIsland.Camera.transform.position.z, 4);
+        Assert.Contains("fov 70", Scene.Run("release Sprint", "wait 0.08", "status"));
+        Assert.Contains("fov 60", Scene.Run("wait 0.02", "status"));
+        Assert.True(ShipwreckIsland.Camera.transform.position == camera);
+    }
+
+    [Fact]
+    public void ChangeFilterTogglesTheFilter()
+    {
+        Scene.Start();
+        Assert.Contains("filter on", Scene.Run("press ChangeFilter", "release ChangeFilter", "status"));
+        Assert.Contains("filter off", Scene.Run("press ChangeFilter", "status"));
+    }
+
+    [Fact]
+    public void HoldingAttackSwingsForDelaySecondsAtATime()
+    {
+        Scene.Start();
+        Assert.Contains("attacking True", Scene.Run("press Attack", "wait 0.02", "status"));
+        Assert.Contains("attacking True", Scene.Run("wait 0.48", "status"));
+        Assert.Contains("attacking False", Scene.Run("wait 0.02", "status"));
+        Assert.Contains("attacking True", Scene.Run("wait 0.02", "status"));
+        Assert.Contains("attacking False", Scene.Run("release Attack", "wait 0.5", "status"));
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Scene
+{
+    // A fresh ShipwreckIsland, built as the start builds it and played for its first frame.
+    public static void Start()
+    {
+        foreach (GameObject go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
+        Engine.Step();
+        ShipwreckIsland.Build();
+        Engine.Step();
+    }
+
+    public static string Run(params string[] lines)
+    {
+        string answer = null;
+        foreach (string line in lines) answer = Program.Run(line);
+        return answer;
+    }
+}
