@@ -130,7 +130,7 @@ public static class ShipwreckIsland
     }
 
     // Sets serialized fields, as the scene asset would.
-    static void Set(Component component, params (string Field, object Value)[] values)
+    public static void Set(Component component, params (string Field, object Value)[] values)
     {
         foreach ((string field, object value) in values)
             component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);

@@ -21,6 +21,7 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         internal Vector3(N.Vector3 v) : this(v.X, v.Y, v.Z) { }
         internal N.Vector3 numerics => new N.Vector3(x, y, z);
+        internal float this[int axis] => axis == 0 ? x : axis == 1 ? y : z;
 
         public static Vector3 zero => default;
         public static Vector3 up => new Vector3(0, 1, 0);

@@ -6,11 +6,22 @@ using Xunit;
 
 static class Scene
 {
+    // An empty world, for a test's own small scene.
+    public static void Clear()
+    {
+        // What the old scene makes during its last frame goes too.
+        while (Object.FindObjectsOfType<GameObject>().Length > 0)
+        {
+            foreach (GameObject go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
+            Engine.Step();
+        }
+    }
+
     // A fresh ShipwreckIsland, built as the start builds it and played for its first frame.
     public static void Start()
     {
-        foreach (GameObject go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
-        Engine.Step();
+        Clear();
+        Random.InitState(1);
         ShipwreckIsland.Build();
         Engine.Step();
     }
