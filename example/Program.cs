@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 public static class Program
@@ -12,15 +13,23 @@ public static class Program
     public static void Main()
     {
         UnityEngine.Random.InitState(1);
-        ShipwreckIsland.Build();
-        // The first frame starts the scene's scripts, which enable the actions.
-        Engine.Step();
+        Start();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
             string answer = Run(line);
             if (answer != null) Console.WriteLine(answer);
         }
+    }
+
+    // Registers the scene and loads it, as Unity loads the first scene of its build settings. The
+    // first frame loads it, the second starts its scripts, which enable the actions.
+    public static void Start()
+    {
+        SceneManager.AddScene(ShipwreckIsland.Name, ShipwreckIsland.Build);
+        SceneManager.LoadSceneAsync(ShipwreckIsland.Name);
+        Engine.Step();
+        Engine.Step();
     }
 
     // Plays one command and gives the line to print, if any.
@@ -53,6 +62,13 @@ public static class Program
             return null;
         }
         if (words.Length == 1 && verb == "status") return Status();
+        // Clicks the death panel's button, on the manager that was kept alive.
+        if (words.Length == 1 && verb == "restart")
+        {
+            if (!ShipwreckIsland.DeathPanel.activeSelf) return "error: the death panel is not showing";
+            Object.FindObjectsOfType<GameManagerLite>()[0].RestartGame();
+            return null;
+        }
         return "error: cannot read \"" + line + "\"";
     }
 

@@ -10,6 +10,7 @@ using UnityEngine.VFX;
 
 public static class ShipwreckIsland
 {
+    public const string Name = "ShipwreckIsland";
     public static readonly Vector3 PlayerStart = new Vector3(0, 0, -6);
 
     // What the start's status reads, set anew by each build.

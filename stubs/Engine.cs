@@ -19,7 +19,7 @@ namespace UnityEngine
         internal static int frame;
 
         // One frame: Awake and Start where still due, FixedUpdate, the physics step, Update,
-        // coroutines, LateUpdate, then the end-of-frame destroys.
+        // coroutines, LateUpdate, then the end-of-frame destroys and scene loads.
         public static void Step()
         {
             frame++;
@@ -41,6 +41,7 @@ namespace UnityEngine
                 destroying.RemoveAt(0);
                 DestroyNow(go);
             }
+            SceneManagement.SceneManager.Carry();
         }
 
         internal static void Awake(GameObject go)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -57,5 +58,33 @@ public class JobTests
         Assert.Contains("attacking False", Scene.Run("wait 0.02", "status"));
         Assert.Contains("attacking True", Scene.Run("wait 0.02", "status"));
         Assert.Contains("attacking False", Scene.Run("release Attack", "wait 0.5", "status"));
+    }
+
+    [Fact]
+    public void AmongTheSkeletonsThePlayerDiesAndThePanelShowsTheTimeSurvived()
+    {
+        Scene.Start();
+        var events = new List<string>();
+        HealthComponent health = ShipwreckIsland.Player.GetComponent<HealthComponent>();
+        health.OnHealthUpdatedEvent.AddListener(amount => events.Add("hit " + amount));
+        health.OnDeathEvent.AddListener(() => events.Add("death after " + (int)(Time.time - ShipwreckIsland.LoadTime)));
+        Assert.EndsWith("cursor None | Time survived: 23 seconds.", Scene.Run("wait 30", "status"));
+        Assert.True(Cursor.visible);
+        Assert.Equal(101, events.Count);
+        Assert.Equal("death after 23", events[100]);
+    }
+
+    [Fact]
+    public void RestartGivesAFreshScene()
+    {
+        Scene.Start();
+        Assert.Equal("error: the death panel is not showing", Scene.Run("restart"));
+        ShipwreckIsland.Player.GetComponent<HealthComponent>().TakeDamage(100);
+        Scene.Run("move 1 0", "wait 1", "restart", "wait 0.04");
+        Assert.False(ShipwreckIsland.Player.GetComponent<HealthComponent>().IsDead());
+        Assert.Matches(@"^time 0\.02 \| position \(0\.00, 0\.00, -6\.00\) .* skeletons 1, .* cursor Locked$", Scene.Run("status"));
+        Scene.Run("wait 2.5");
+        ShipwreckIsland.Player.GetComponent<HealthComponent>().TakeDamage(100);
+        Assert.EndsWith("Time survived: 2 seconds.", Scene.Run("status"));
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RuleTests
@@ -96,5 +97,20 @@ public class RuleTests
         Assert.True(0.3f.NearlyEqual(0.5f, 0.25f));
         Assert.False(0.25f.NearlyEqual(0.5f, 0.25f));
         Assert.False(0.75f.NearlyEqual(0.5f, 0.25f));
+    }
+
+    [Fact]
+    public void TheManagerOutlivesTheReloadWhileTheRestIsRebuilt()
+    {
+        Scene.Clear();
+        SceneManager.AddScene("ShipwreckIsland", () => new GameObject("Rock"));
+        GameManagerLite manager = new GameObject("GameManager").AddComponent<GameManagerLite>();
+        GameObject rock = new GameObject("Rock");
+        Engine.Step();
+        manager.RestartGame();
+        Engine.Step();
+        Assert.True(manager);
+        Assert.False(rock);
+        Assert.Single(Object.FindObjectsOfType<GameObject>(), go => go.name == "Rock");
     }
 }

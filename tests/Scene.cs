@@ -22,8 +22,7 @@ static class Scene
     {
         Clear();
         Random.InitState(1);
-        ShipwreckIsland.Build();
-        Engine.Step();
+        Program.Start();
     }
 
     public static string Run(params string[] lines)
