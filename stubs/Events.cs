@@ -9,7 +9,6 @@ namespace UnityEngine.Events
     {
         Action calls;
         public void AddListener(Action call) => calls += call;
-        public void RemoveListener(Action call) => calls -= call;
         public void Invoke() => calls?.Invoke();
     }
 
@@ -17,7 +16,6 @@ namespace UnityEngine.Events
     {
         Action<T0> calls;
         public void AddListener(Action<T0> call) => calls += call;
-        public void RemoveListener(Action<T0> call) => calls -= call;
         public void Invoke(T0 arg) => calls?.Invoke(arg);
     }
 }

@@ -18,7 +18,7 @@ namespace UnityEngine.InputSystem
 
         public InputActionMap AddActionMap(string name)
         {
-            var map = new InputActionMap { name = name };
+            var map = new InputActionMap();
             maps.Add(map);
             return map;
         }
@@ -34,7 +34,6 @@ namespace UnityEngine.InputSystem
     public class InputActionMap
     {
         internal readonly List<InputAction> actions = new List<InputAction>();
-        public string name { get; internal set; }
 
         public InputAction AddAction(string name)
         {

@@ -71,7 +71,7 @@ namespace UnityEngine
         }
 
         // Degrees in 0..360, as Unity gives them.
-        public Vector3 eulerAngles
+        internal Vector3 eulerAngles
         {
             get
             {

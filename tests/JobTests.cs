@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,13 +7,9 @@ public class JobTests
     [Fact]
     public void SceneStartsLogsTheSpawnerAndAnswersStatus()
     {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { Scene.Start(); }
-        finally { Console.SetOut(console); }
-        Assert.Contains("Spawner started with settings", log.ToString());
-        Assert.Contains("- Spawn locations count: (3)", log.ToString());
+        string log = Scene.Output(Scene.Start);
+        Assert.Contains("Spawner started with settings", log);
+        Assert.Contains("- Spawn locations count: (3)", log);
         Assert.StartsWith("time 0.02 | position (0.00, 0.00, -6.00) | yaw 0.0 | pitch 0.0 | fov 60", Scene.Run("status"));
         Assert.Equal("error: cannot read \"jump now\"", Scene.Run("jump now"));
     }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Rendering;
@@ -44,12 +43,7 @@ public class OwnSceneTests
         ShipwreckIsland.Set(spawner, ("MySpawnPositionsContainer", new GameObject("Points")), ("PlayerObject", new GameObject("Player")),
             ("ObjectToSpawn", Prefab(missing != "HealthComponent")));
         if (missing != "HealthComponent") ShipwreckIsland.Set(spawner, (missing, null));
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try { Scene.Run("wait 2"); }
-        finally { Console.SetOut(console); }
-        Assert.Equal(log + Environment.NewLine, output.ToString());
+        Assert.Equal(log + Environment.NewLine, Scene.Output(() => Scene.Run("wait 2")));
         Assert.Equal(0, Things());
     }
 

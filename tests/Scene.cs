@@ -1,5 +1,9 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 // The engine stand-in is one static world, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -30,5 +34,16 @@ static class Scene
         string answer = null;
         foreach (string line in lines) answer = Program.Run(line);
         return answer;
+    }
+
+    // What the game writes to standard output meanwhile.
+    public static string Output(Action play)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { play(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
     }
 }
