@@ -11,7 +11,6 @@ using UnityEngine.VFX;
 public static class ShipwreckIsland
 {
     public const string Name = "ShipwreckIsland";
-    public static readonly Vector3 PlayerStart = new Vector3(0, 0, -6);
 
     // What the start's status reads, set anew by each build.
     public static GameObject Player, Filter, DeathPanel;
@@ -49,7 +48,7 @@ public static class ShipwreckIsland
         Material leftFootprint = Opaque("LeftFootprint"), rightFootprint = Opaque("RightFootprint");
 
         Player = new GameObject("Player") { tag = "Player" };
-        Player.transform.localPosition = PlayerStart;
+        Player.transform.localPosition = new Vector3(0, 0, -6);
         Rigidbody body = Player.AddComponent<Rigidbody>();
         CapsuleCollider capsule = Player.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0, 1, 0);

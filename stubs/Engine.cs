@@ -27,7 +27,7 @@ namespace UnityEngine
             foreach (GameObject go in live) Awake(go);
             foreach (GameObject go in live)
                 foreach (MonoBehaviour b in Scripts(go))
-                    if (!b.started && b.enabled && go.activeInHierarchy && !go.destroyed) { b.started = true; Call(b, "Start"); }
+                    if (!b.started && b.enabled && go.activeInHierarchy) { b.started = true; Call(b, "Start"); }
             Send(live, "FixedUpdate");
             Physics.Step();
             Send(live, "Update");

@@ -53,7 +53,7 @@ namespace UnityEngine.InputSystem
 
         internal bool enabled, pressed;
         internal object value;
-        public string name { get; internal set; }
+        internal string name;
 
         // Events fire only while the action is enabled.
         public event Action<CallbackContext> started, performed, canceled;
