@@ -101,7 +101,7 @@ public static class ShipwreckIsland
         var meshes = new UnityEngine.Rendering.SerializedDictionary<Mesh, float>
         {
             { new Mesh { name = "SkeletonWarrior" }, 0.6f },
-            { new Mesh { name = "SkeletonArcher" }, 1f },
+            { new Mesh { name = "SkeletonArcher" }, 0.4f },
         };
         Set(skeleton.AddComponent<Skeleton>(), ("MeshProbabilities", meshes), ("MyMeshRenderer", skeletonRenderer),
             ("MyNavMeshAgent", agent), ("MyHealthComponent", skeletonHealth));

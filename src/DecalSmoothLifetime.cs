@@ -48,4 +48,10 @@ public class DecalSmoothLifetime : MonoBehaviour
             Destroy(transform.gameObject);
         }
 	}
+
+	// The material copy is this object's own, so it goes with it.
+	void OnDestroy()
+	{
+		Destroy(MyMaterialInstance);
+	}
 }

@@ -39,11 +39,11 @@ public enum ECharacterState : uint
 
 public static class ECharacterStateHelpers 
 {
-	public static void AddState(this ECharacterState StatesBase, ECharacterState StateToAdd) 
+	public static void AddState(ref this ECharacterState StatesBase, ECharacterState StateToAdd) 
 	{
 		StatesBase |= StateToAdd;
 	}
-	public static void RemoveState(this ECharacterState StatesBase, ECharacterState StateToRemove)
+	public static void RemoveState(ref this ECharacterState StatesBase, ECharacterState StateToRemove)
 	{
 		StatesBase &= ~StateToRemove;
 	}

@@ -150,10 +150,9 @@ public class PlayerMovements : MonoBehaviour
 
         MyRigidbody.AddForce(TargetAcceleration, ForceMode.VelocityChange);
 
-        // The spacing is measured against the last footprint, which was placed
-        // FootprintingOffsetForward ahead. For example, with 1 and 0.75 a new print appears after
-        // 0.25 units.
-        if((LastFootprintLocation - transform.position).magnitude >= DistanceBetweenFootprints - FootprintingOffsetForward)
+        // The spacing is measured from the last footprint to where the next one would be placed,
+        // FootprintingOffsetForward ahead. For example, with 1 a new print appears after each unit.
+        if((LastFootprintLocation - (transform.position + FootprintingOffsetPos + transform.forward * FootprintingOffsetForward)).magnitude >= DistanceBetweenFootprints)
         {
             DrawFootprint();
         }
@@ -214,9 +213,9 @@ public class PlayerMovements : MonoBehaviour
         {
             Renderer Throu = TempHit.transform.GetComponent<Renderer>();
 
-            // This returns before Play, so surfaces without this texture property give no landing
-            // effect at all.
-            if(!Throu.material.HasTexture("_Texture2D"))
+            // This returns before Play, so surfaces without a renderer or this texture property give
+            // no landing effect at all.
+            if(!Throu || !Throu.material.HasTexture("_Texture2D"))
             {
                 return;
             }

@@ -31,6 +31,7 @@ public class Skeleton : MonoBehaviour
 
 	float DitheringProgress = 0;
 	HealthComponent PlayerInBox;
+	Coroutine AttackLoop;
 
 	private void Awake()
 	{
@@ -50,13 +51,15 @@ public class Skeleton : MonoBehaviour
 
 		// Set random mesh based on probability
 		float RandomValue = Random.Range(0.0f, 1.0f);
+		float CumulativeProbability = 0;
 		int index = 0;
 		foreach (var Item in MeshProbabilities)
 		{
 			index++;
+			CumulativeProbability += Item.Value;
 			// Once the last entry is reached it is always chosen, so some mesh is set when none
 			// matches.
-			if (RandomValue <= Item.Value || index == MeshProbabilities.Count) 
+			if (RandomValue <= CumulativeProbability || index == MeshProbabilities.Count) 
 			{
 				MyMeshRenderer.sharedMesh = Item.Key;
 				break;
@@ -124,11 +127,12 @@ public class Skeleton : MonoBehaviour
 			if (playerHealth != null)
 			{
 				// The first hit lands on contact, then the loop repeats it every 2 seconds. Each
-				// collision entry starts its own loop.
+				// collision entry restarts the one loop.
 				playerHealth.TakeDamage(Damage);
 				PlayerInBox = playerHealth;
 
-				StartCoroutine(AttackDelayed());
+				if (AttackLoop != null) StopCoroutine(AttackLoop);
+				AttackLoop = StartCoroutine(AttackDelayed());
 			}
 		}
 	}

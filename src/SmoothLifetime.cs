@@ -26,6 +26,7 @@ public class SmoothLifetime : MonoBehaviour
         {
 			Debug.LogError("Cannot create material instance, smooth life time canceled");
             enabled = false;
+            return;
 		}
 
 		DefaultOpacityValue = MyMaterialInstance.GetFloat(OpacityShaderParamName);
@@ -45,5 +46,11 @@ public class SmoothLifetime : MonoBehaviour
         {
             Destroy(transform.gameObject);
         }
+	}
+
+	// The material copy is this object's own, so it goes with it.
+	void OnDestroy()
+	{
+		Destroy(MyMaterialInstance);
 	}
 }

@@ -11,8 +11,8 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<GameObject> destroying = new List<GameObject>();
-        static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Object> destroying = new List<Object>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         // Time.time is the end of the frame last played, so input typed between frames counts as
         // given at that time.
@@ -37,9 +37,10 @@ namespace UnityEngine
             Send(live, "LateUpdate");
             while (destroying.Count > 0)
             {
-                GameObject go = destroying[0];
+                Object o = destroying[0];
                 destroying.RemoveAt(0);
-                DestroyNow(go);
+                if (o is GameObject go) DestroyNow(go);
+                else if (o is not null) o.destroyed = true;
             }
             SceneManagement.SceneManager.Carry();
         }

@@ -30,7 +30,7 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         // Takes effect at the end of the frame.
-        public static void Destroy(GameObject obj) => Engine.destroying.Add(obj);
+        public static void Destroy(Object obj) => Engine.destroying.Add(obj);
 
         public static void DontDestroyOnLoad(GameObject obj) => obj.kept = true;
 
@@ -137,6 +137,7 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
     }
 
     public class Transform : Component

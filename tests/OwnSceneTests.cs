@@ -47,15 +47,19 @@ public class OwnSceneTests
         Assert.Equal(0, Things());
     }
 
+    // Seed 11 rolls 0.47, in the middle third.
     [Theory]
     [InlineData(1f, "First")]
+    [InlineData(1f / 3, "Middle")]
     [InlineData(-1f, "Last")]
-    public void SkeletonTakesTheFirstMeshWithinItsProbabilityElseTheLast(float probability, string mesh)
+    public void SkeletonTakesTheMeshWhoseShareHoldsTheRollElseTheLast(float probability, string mesh)
     {
         Scene.Clear();
+        UnityEngine.Random.InitState(11);
         var go = new GameObject("Skeleton");
         SkinnedMeshRenderer renderer = go.AddComponent<SkinnedMeshRenderer>();
-        var meshes = new SerializedDictionary<Mesh, float> { { new Mesh { name = "First" }, probability }, { new Mesh { name = "Last" }, probability } };
+        var meshes = new SerializedDictionary<Mesh, float> { { new Mesh { name = "First" }, probability }, { new Mesh { name = "Middle" }, probability },
+            { new Mesh { name = "Last" }, probability } };
         ShipwreckIsland.Set(go.AddComponent<Skeleton>(), ("MeshProbabilities", meshes), ("MyMeshRenderer", renderer),
             ("MyNavMeshAgent", go.AddComponent<NavMeshAgent>()), ("MyHealthComponent", go.AddComponent<HealthComponent>()));
         Engine.Step();

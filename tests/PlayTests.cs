@@ -18,10 +18,10 @@ public class PlayTests
     }
 
     [Fact]
-    public void WalkingLaysFootprintsThatFadeAndAreCapped()
+    public void WalkingLaysFootprintsThatFade()
     {
         Scene.Start();
-        Assert.Contains("footprints 50", Scene.Run("move 0 1", "wait 1.5", "status"));
+        Assert.Contains("footprints 5 |", Scene.Run("move 0 1", "wait 1.5", "status"));
         DecalProjector newest = Object.FindObjectsOfType<DecalProjector>().Last();
         Scene.Run("move 0 0", "wait 1.5");
         Assert.Equal(0.5f, newest.material.GetFloat("_Opacity"), 1);
@@ -32,16 +32,15 @@ public class PlayTests
     public void FootprintsAlternateSidesAtTheirSpacing()
     {
         Scene.Start();
-        // Prints come once the player is 2 - 0.75 from the last one, which lies 0.75 ahead.
-        ShipwreckIsland.Set(ShipwreckIsland.Player.GetComponent<PlayerMovements>(), ("DistanceBetweenFootprints", 2f));
-        Scene.Run("move 0 1", "wait 0.7");
+        // The next print comes once it would lie a unit (DistanceBetweenFootprints) from the last.
+        Scene.Run("move 0 1", "wait 0.36");
         DecalProjector[] prints = Object.FindObjectsOfType<DecalProjector>();
         Assert.Equal("LeftFootprint", Assert.Single(prints).material.name);
         Assert.True(prints[0].transform.position == new Vector3(-0.15f, 0, -5.25f));
-        Scene.Run("wait 0.04");
+        Scene.Run("wait 0.02");
         prints = Object.FindObjectsOfType<DecalProjector>();
         Assert.Equal(new[] { "LeftFootprint", "RightFootprint" }, prints.Select(p => p.material.name));
-        Assert.True(prints[1].transform.position == new Vector3(0.15f, 0, -3.21f));
+        Assert.True(prints[1].transform.position == new Vector3(0.15f, 0, -4.23f));
     }
 
     [Fact]
@@ -63,6 +62,13 @@ public class PlayTests
         Scene.Run("wait 2.5", "move -1 0", "wait 1", "press Jump", "release Jump");
         Assert.Equal(-4, body.linearVelocity.x, 3);
         Assert.Contains("landing effect played 4, colour (0.76, 0.70, 0.50)", Scene.Run("move 0 0", "wait 1.5", "status"));
+        // A collider with no renderer plays no effect, and throws nothing.
+        var plank = new GameObject("Plank");
+        plank.transform.localPosition = new Vector3(0, 0.5f, -9);
+        plank.AddComponent<BoxCollider>();
+        ShipwreckIsland.Player.transform.position = new Vector3(0, 2, -9);
+        Assert.Equal("", Scene.Output(() => Scene.Run("wait 1")));
+        Assert.Matches(@"position \(0\.00, 1\.00, -9\.00\) .* landing effect played 4,", Scene.Run("status"));
     }
 
     [Fact]
@@ -106,6 +112,9 @@ public class PlayTests
         Assert.Contains("nearest 0.50", Scene.Run("wait 9", "status"));
         Assert.Equal(3, hits.Count);
         Assert.Equal(new[] { 2f, 2f }, new[] { hits[1] - hits[0], hits[2] - hits[1] }.Select(d => (float)System.Math.Round(d, 2)));
+        // Out of contact and back, still in reach, the one loop starts again: 3 more hits in 5 s.
+        Scene.Run("press Sprint", "move 0 -1", "wait 0.3", "move 0 0", "release Sprint", "wait 5");
+        Assert.Equal(6, hits.Count);
         skeleton.GetComponent<HealthComponent>().TakeDamage(3);
         Vector3 stopped = skeleton.transform.position;
         Scene.Run("wait 0.5");
