@@ -69,10 +69,10 @@ public class PlayerMovements : MonoBehaviour
         {
             // This is read before OnGround is added, so OnLanded fires only on the first grounded
             // tick after being airborne.
-            bool bPastIsFalling = MyCharacterState.NotHasAnyState(ECharacterState.OnGround);
+            bool bWasAirborne = MyCharacterState.NotHasAnyState(ECharacterState.OnGround);
             MyCharacterState.AddState(ECharacterState.OnGround);
             MyCharacterState.RemoveState(ECharacterState.Falling);
-            if(bPastIsFalling)
+            if(bWasAirborne)
             {
                 OnLanded();
             }
@@ -176,17 +176,17 @@ public class PlayerMovements : MonoBehaviour
 
         // Only the flattened facing is used as the projector's up axis, so prints follow the
         // heading and ignore slope.
-        Vector3 GroundNormal = transform.forward;
-        GroundNormal.y = 0;
+        Vector3 ToeDirection = transform.forward;
+        ToeDirection.y = 0;
         // When facing straight up or down the flattened vector is zero and LookRotation would have
         // no valid up axis.
-        if (GroundNormal.sqrMagnitude < 0.0001f) // Fail safe
+        if (ToeDirection.sqrMagnitude < 0.0001f) // Fail safe
         {
-            GroundNormal = transform.right;
+            ToeDirection = transform.right;
         }
 
         // The projector looks straight down, and its up axis gives the toe direction.
-        Quaternion ProjectorLookAt = Quaternion.LookRotation(Vector3.down, GroundNormal.normalized);
+        Quaternion ProjectorLookAt = Quaternion.LookRotation(Vector3.down, ToeDirection.normalized);
 
 
         DecalProjector SpawnedProjector = Instantiate(FootprintPrefab, SpawnPos, ProjectorLookAt).GetComponent<DecalProjector>();
@@ -211,16 +211,16 @@ public class PlayerMovements : MonoBehaviour
         // limit.
         if(Physics.Raycast(TempRay, out TempHit))
         {
-            Renderer Throu = TempHit.transform.GetComponent<Renderer>();
+            Renderer GroundRenderer = TempHit.transform.GetComponent<Renderer>();
 
             // This returns before Play, so surfaces without a renderer or this texture property give
             // no landing effect at all.
-            if(!Throu || !Throu.material.HasTexture("_Texture2D"))
+            if(!GroundRenderer || !GroundRenderer.material.HasTexture("_Texture2D"))
             {
                 return;
             }
     
-            Texture2D Texture = Throu.material.GetTexture("_Texture2D") as Texture2D;
+            Texture2D Texture = GroundRenderer.material.GetTexture("_Texture2D") as Texture2D;
             if(!Texture)
             {
                 return;
@@ -369,10 +369,10 @@ public class PlayerMovements : MonoBehaviour
                 continue;
             }
 
-            HealthComponent temp = obj.GetComponent<HealthComponent>();
-            if (temp)
+            HealthComponent objHealth = obj.GetComponent<HealthComponent>();
+            if (objHealth)
             {
-                temp.TakeDamage(1);
+                objHealth.TakeDamage(1);
             }
         }
         yield return new WaitForSeconds(0.5f);

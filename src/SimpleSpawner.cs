@@ -43,15 +43,15 @@ public class SimpleSpawner : MonoBehaviour
 		// GetComponentsInChildren also returns the container's own Transform, so the container is
 		// a spawn point too. Each point is moved down onto the first collider within 100 units; a
 		// point with nothing below keeps its position.
-		foreach (var Transform in MySpawnPositionsContainer.GetComponentsInChildren<Transform>())
+		foreach (var SpawnPoint in MySpawnPositionsContainer.GetComponentsInChildren<Transform>())
 		{
 			RaycastHit hit;
-			if (Physics.Linecast(Transform.position, Transform.position + (Vector3.down * 100.0f), out hit))
+			if (Physics.Linecast(SpawnPoint.position, SpawnPoint.position + (Vector3.down * 100.0f), out hit))
 			{
-				Transform.position = hit.point;
+				SpawnPoint.position = hit.point;
 			}
-			Debug.DrawLine(Transform.position, Transform.position + (Vector3.down * 100.0f), Color.yellow, 1000.0f);
-			SpawnLocations.Add(Transform);
+			Debug.DrawLine(SpawnPoint.position, SpawnPoint.position + (Vector3.down * 100.0f), Color.yellow, 1000.0f);
+			SpawnLocations.Add(SpawnPoint);
 		}
 
 		if (SpawnLocations.Count == 0)
@@ -123,7 +123,7 @@ public class SimpleSpawner : MonoBehaviour
 			HealthComponent objectHealthComponent = instance.GetComponent<HealthComponent>();
 			if (objectHealthComponent != null)
             {
-                objectHealthComponent.OnDeathEvent.AddListener(OnObjectSpawnerIsDestroyed);
+                objectHealthComponent.OnDeathEvent.AddListener(OnSpawnedObjectDeath);
             }
 
             Skeleton SkeletonComponent = instance.GetComponent<Skeleton>();
@@ -134,7 +134,7 @@ public class SimpleSpawner : MonoBehaviour
         }
 	}
 
-    void OnObjectSpawnerIsDestroyed()
+    void OnSpawnedObjectDeath()
     {
         CurrentObjectInScene--;
 	}

@@ -3,7 +3,7 @@ using UnityEngine.InputSystem;
 
 
 // ===============================================
-// Attack.cs
+// Slash.cs
 // Holds the data of a slash attack: its object and delay.  
 // ===============================================
 public class Slash
