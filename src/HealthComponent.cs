@@ -63,11 +63,11 @@ public class HealthComponent : MonoBehaviour
         {
             Heal(-amount);
             return false;
-        };
+        }
         if (amount == 0) 
         {
             return bIsDead;
-        };
+        }
 
         mHealthPoints -= amount;
 
@@ -101,11 +101,11 @@ public class HealthComponent : MonoBehaviour
         {
             TakeDamage(-amount);
             return;
-        };
+        }
         if (amount == 0) 
         {
             return;
-        };
+        }
 
         mHealthPoints += amount;
         // Healing is capped at the maximum, e.g. 95 + 10 with max 100 gives 100, yet the event

@@ -65,7 +65,7 @@ public class PlayerMovements : MonoBehaviour
     {
         // The probe is 0.3 units long from the pivot, so the pivot must sit within that distance
         // of the floor for the player to count as grounded.
-        if(Physics.Raycast(transform.position, new Vector3(0, -1, 0), 300f * 0.001f))
+        if(Physics.Raycast(transform.position, Vector3.down, 0.3f))
         {
             // This is read before OnGround is added, so OnLanded fires only on the first grounded
             // tick after being airborne.

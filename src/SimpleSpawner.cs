@@ -38,7 +38,7 @@ public class SimpleSpawner : MonoBehaviour
         {
 			Debug.Log("Player object not registered.");
 			return;
-		};
+		}
 
 		// GetComponentsInChildren also returns the container's own Transform, so the container is
 		// a spawn point too. Each point is moved down onto the first collider within 100 units; a

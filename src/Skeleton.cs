@@ -164,5 +164,5 @@ public class Skeleton : MonoBehaviour
 	}
 
 
-	private Vector3 lastKnownTargetPos = new Vector3(0, 0, 0);
+	private Vector3 lastKnownTargetPos = Vector3.zero;
 }
